@@ -4,6 +4,33 @@ using ComDevLib;
 
 namespace WebComDev
 {
+    interface VCommand
+    {
+        void Do();
+    }
+
+    /// <summary>
+    /// Turns a spoken or typed phrase into a voice command; its words are matched in lower case.
+    /// </summary>
+    class CommandFactory
+    {
+        public VCommand CreateCommand(string phrase)
+        {
+            string[] words = phrase.ToLower().Split(new[] { ' ', ',', '.', '!', '?' }, StringSplitOptions.RemoveEmptyEntries);
+            int temp = Array.IndexOf(words, "температура");
+            if (temp >= 0)
+            {
+                int num;
+                if (temp + 1 < words.Length && Int32.TryParse(words[temp + 1], out num) && num >= 0 && num <= 9)
+                    return new TempCommand(num);
+                return new TempAllCommand();
+            }
+            if (Array.IndexOf(words, "время") >= 0) return new TimeCommand();
+            if (Array.IndexOf(words, "погода") >= 0) return new WeatherCommand();
+            if (Array.IndexOf(words, "новости") >= 0) return new NewsCommand();
+            throw new UnknownCommandException();
+        }
+    }
 
     class TempAllCommand : VCommand
     {

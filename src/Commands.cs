@@ -5,6 +5,12 @@ using WebComDev.Command;
 
 namespace WebComDev
 {
+    interface ICommand
+    {
+        String getName();
+        Boolean do_command(String val, Int32 auth_level);
+    }
+
     static class Commands
     {
         private static List<ICommand> commands = new List<ICommand>();

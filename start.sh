@@ -1,0 +1,11 @@
+#!/usr/bin/env bash
+# Builds WebComDev, starts the stand-ins and runs it from its output folder under Mono and Xvfb.
+set -eu
+cd "$(dirname "$0")"
+. stubs/stubs.sh
+stubs_packages
+dotnet build src/WebComDev.csproj -nologo -v q
+out=$PWD/src/bin/Debug/net48
+stubs_start "$out"
+cd "$out"
+xvfb-run -a env LD_PRELOAD="$STUBS_PRELOAD" mono WebComDev.exe

@@ -1,0 +1,28 @@
+# Sourced by start.sh and test.sh: installs the Debian packages WebComDev needs here, builds the Win32
+# stand-in beside the exe and starts the other stand-ins (see README), stopping them when the script ends.
+
+stubs_packages() {
+    local missing=()
+    for package in mono-complete xvfb xauth gcc; do
+        dpkg -s "$package" >/dev/null 2>&1 || missing+=("$package")
+    done
+    if [ ${#missing[@]} -gt 0 ]; then
+        apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${missing[@]}" >/dev/null
+    fi
+}
+
+# stubs_start DIR: the folder of the exe (or of the tests), where the program looks for its ports and files.
+stubs_start() {
+    local dir=$1
+    for lib in user32 winmm; do
+        gcc -shared -fPIC -O2 -Wl,-soname,lib$lib.so -o "$dir/lib$lib.so" stubs/win32.c -ldl
+    done
+    export STUBS_PRELOAD="$dir/libuser32.so $dir/libwinmm.so"
+    trap stubs_stop EXIT
+}
+
+stubs_stop() {
+    local pids
+    pids=$(jobs -p)
+    [ -z "$pids" ] || kill $pids 2>/dev/null || true
+}
