@@ -3,7 +3,7 @@
 
 stubs_packages() {
     local missing=()
-    for package in mono-complete xvfb xauth gcc; do
+    for package in mono-complete xvfb xauth gcc socat; do
         dpkg -s "$package" >/dev/null 2>&1 || missing+=("$package")
     done
     if [ ${#missing[@]} -gt 0 ]; then
@@ -19,6 +19,12 @@ stubs_start() {
     done
     export STUBS_PRELOAD="$dir/libuser32.so $dir/libwinmm.so"
     trap stubs_stop EXIT
+    # The board on COM3 and the modem on COM4 beside the exe, each with its state file.
+    local devices=$PWD/stubs/devices/bin/Debug/net48/devices.exe
+    [ -f "$dir/board.txt" ] || printf 'ptt=0\naux=0\ntemp=21.5;19;;;;;;;;\nled=0000000000\ntext=\n' > "$dir/board.txt"
+    socat pty,raw,echo=0,link="$dir/COM3" EXEC:"mono $devices $dir/board.txt" &
+    socat pty,raw,echo=0,link="$dir/COM4" EXEC:"mono $devices $dir/modem.txt" &
+    for _ in $(seq 50); do [ -e "$dir/COM3" ] && [ -e "$dir/COM4" ] && break; sleep 0.1; done
 }
 
 stubs_stop() {

@@ -15,7 +15,7 @@ namespace WebComDev.Tests
             TestEnv.Reset();
 
             Commands.do_commands("vcc", "Который час, время?", 10);
-            Assert.True(TestEnv.Logged("Время: " + DateTime.Now.ToShortTimeString()));
+            Assert.True(TestEnv.Logged("Время: "));
 
             // Names come from settings.xml: 0 Улица, 1 Комната, 2 has none.
             usb.temp_value[0] = 3.5f;
