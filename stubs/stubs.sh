@@ -3,7 +3,7 @@
 
 stubs_packages() {
     local missing=()
-    for package in mono-complete xvfb xauth gcc socat; do
+    for package in mono-complete xvfb xauth gcc socat snmpd python3; do
         dpkg -s "$package" >/dev/null 2>&1 || missing+=("$package")
     done
     if [ ${#missing[@]} -gt 0 ]; then
@@ -24,6 +24,9 @@ stubs_start() {
     [ -f "$dir/board.txt" ] || printf 'ptt=0\naux=0\ntemp=21.5;19;;;;;;;;\nled=0000000000\ntext=\n' > "$dir/board.txt"
     socat pty,raw,echo=0,link="$dir/COM3" EXEC:"mono $devices $dir/board.txt" &
     socat pty,raw,echo=0,link="$dir/COM4" EXEC:"mono $devices $dir/modem.txt" &
+    # The SNMP agent on udp 127.0.0.1:161 and the RSS feeds on localhost:8000.
+    /usr/sbin/snmpd -f -Lo -C -c "$PWD/stubs/snmpd.conf" >/dev/null &
+    python3 -m http.server 8000 --bind 127.0.0.1 --directory stubs/feeds >/dev/null 2>&1 &
     for _ in $(seq 50); do [ -e "$dir/COM3" ] && [ -e "$dir/COM4" ] && break; sleep 0.1; done
 }
 
