@@ -3,8 +3,6 @@
 set -eu
 cd "$(dirname "$0")"
 . stubs/stubs.sh
-stubs_packages
-dotnet build WebComDev.sln -nologo -v q
 out=$PWD/src/bin/Debug/net48
 stubs_start "$out"
 cd "$out"

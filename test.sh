@@ -3,8 +3,6 @@
 set -eu
 cd "$(dirname "$0")"
 . stubs/stubs.sh
-stubs_packages
-dotnet build WebComDev.sln -nologo -v q
 out=$PWD/tests/bin/Debug/net48
 stubs_start "$out"
 runner=${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe

@@ -11,9 +11,12 @@ stubs_packages() {
     fi
 }
 
-# stubs_start DIR: the folder of the exe (or of the tests), where the program looks for its ports and files.
+# stubs_start DIR: builds everything, then starts the stand-ins for the folder of the exe (or of the tests),
+# where the program looks for its ports and files.
 stubs_start() {
     local dir=$1
+    stubs_packages
+    dotnet build WebComDev.sln -nologo -v q
     for lib in user32 winmm; do
         gcc -shared -fPIC -O2 -Wl,-soname,lib$lib.so -o "$dir/lib$lib.so" stubs/win32.c -ldl
     done
