@@ -34,7 +34,7 @@ namespace WebComDev.Tests
             Assert.Equal(HttpStatusCode.Unauthorized, ((HttpWebResponse)refused.Response).StatusCode);
 
             string page = Get("", "guest", "guest");
-            Assert.Contains("нет связи с устройством", page);
+            Assert.Contains(usb.usbon ? usb.devID : "нет связи с устройством", page);
             Assert.Contains("Комната", page);
             Assert.Contains("Время: ", page);
         }
