@@ -8,7 +8,7 @@ namespace ComDevLib
         // 6 unknown command (%n), 7 AUX on (%t), 8 AUX off (%t).
         public string[] TTSsys = { "", "", "", "", "", "", "", "", "" };
         public string head = "";
-        // 0 blocks the sound and voice commands, 1-10 block the channels.
+        // 0 blocks clr, mute and webptt; 1-10 block the channels.
         public bool[] bl = new bool[11];
         public string fromTime = "08:00";
         public string toTime = "22:00";
