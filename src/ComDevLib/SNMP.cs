@@ -60,16 +60,16 @@ namespace ComDevLib
 
             // message { version, community, GetResponse { request-id, error-status, error-index, varbinds { varbind { name, value } } } }
             int pos = 0;
-            Enter(answer, ref pos, Sequence);
+            Header(answer, ref pos, Sequence);
             Skip(answer, ref pos);
             Skip(answer, ref pos);
-            Enter(answer, ref pos, 0xA2);
+            Header(answer, ref pos, 0xA2);
             Skip(answer, ref pos);
             int status = (int)Read(answer, ref pos, Integer);
             if (status != 0) throw new IOException("error-status " + status);
             Skip(answer, ref pos);
-            Enter(answer, ref pos, Sequence);
-            Enter(answer, ref pos, Sequence);
+            Header(answer, ref pos, Sequence);
+            Header(answer, ref pos, Sequence);
             Skip(answer, ref pos);
             byte type = answer[pos];
             if (type != Integer && type != Counter32 && type != Gauge32 && type != TimeTicks)
@@ -126,11 +126,6 @@ namespace ComDevLib
                 for (int i = 0; i < count; i++) length = length << 8 | data[pos++];
             }
             return length;
-        }
-
-        static void Enter(byte[] data, ref int pos, byte tag)
-        {
-            Header(data, ref pos, tag);
         }
 
         static void Skip(byte[] data, ref int pos)

@@ -19,9 +19,7 @@ namespace ComDevLib
             {
                 lines.Add(line);
                 if (lines.Count > Kept) lines.RemoveAt(0);
-                Console.ForegroundColor = level >= 4 ? ConsoleColor.Red : level == 3 ? ConsoleColor.Yellow : ConsoleColor.Green;
                 Console.WriteLine(line);
-                Console.ForegroundColor = ConsoleColor.Green;
             }
         }
 
