@@ -141,6 +141,8 @@ namespace WebComDev.Tests
             Commands.do_commands("sms", "Проверка связи", 1);
             Assert.Equal("sms=" + Sett.getSettings.phone + " Проверка связи", File.ReadAllText(modemFile).Trim());
             Assert.True(TestEnv.Logged("SMS отправлено"));
+            Assert.False(Commands.do_commands("sms", "без прав", 0));
+            Assert.DoesNotContain("без прав", File.ReadAllText(modemFile));
 
             Sett.getSettings.gsm_port = Path.Combine(Here, "COM9");
             Commands.do_commands("sms", "никуда", 1);

@@ -12,6 +12,7 @@ namespace WebComDev.Command
 
         public Boolean do_command(String val, Int32 auth_level)
         {
+            if (auth_level < 1) return false;
             gsm.sms(val);
             return true;
         }
