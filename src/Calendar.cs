@@ -69,7 +69,8 @@ namespace WebComDev
                     }
                 }
                 
-                if (Sched.getSchedule.mode[i] == "Однократно" && d < Now) RemSchedule(i);
+                // The next entry moves into slot i, so i steps back to check it too.
+                if (Sched.getSchedule.mode[i] == "Однократно" && d < Now) RemSchedule(i--);
             }
         }
     }

@@ -20,12 +20,16 @@ namespace WebComDev.Tests
         public void DueEntryRunsAndPastOneOffIsRemoved()
         {
             TestEnv.Reset();
-            Add("Ежедневно", DateTime.Now.AddDays(-3).AddSeconds(2), "Выполнить", "время");
+            // A one-off due in the same second as the daily entry is removed first; the next one still runs.
+            DateTime due = DateTime.Now.AddSeconds(2);
+            Add("Однократно", due, "Сказать", "один раз");
+            Add("Ежедневно", due.AddDays(-3), "Выполнить", "время");
             Add("Однократно", DateTime.Now.AddHours(-1), "Сказать", "давно прошло");
 
             Calendar.Run();
             Thread.Sleep(3500);
 
+            Assert.True(TestEnv.Logged("Сказать: один раз"));
             Assert.True(TestEnv.Logged("Выполнить: время"));
             Assert.True(TestEnv.Logged("Время: "));
             Assert.False(TestEnv.Logged("давно прошло"));
