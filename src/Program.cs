@@ -126,7 +126,7 @@ namespace WebComDev
             //А теперь поток взаимодействия с внешним миром
 
             Thread workflow = new Thread(new ThreadStart(app_events));
-            // Both loops run forever on foreground threads, so the process ends only through
+            // Both loops run on foreground threads, the reader until its input ends, so the process ends only through
             // Environment.Exit or the console closing.
             Thread read_commands = new Thread(new ThreadStart(Program.read_commands));
             workflow.Start();            
@@ -154,6 +154,8 @@ namespace WebComDev
             {
                 Console.Write(stringManager.GetString("CommandBegin"));
                 string cmd = Console.ReadLine();
+                // The end of the input ends the reading; the service goes on.
+                if (cmd == null) return;
                 String cmd_arg = cmd ;
                 // A leading space (index 0) is not treated as a separator, so the whole line stays
                 // the command.

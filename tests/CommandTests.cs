@@ -1,5 +1,9 @@
+using System;
+using System.IO;
+using System.Reflection;
 using System.Threading;
 using ComDevLib;
+using WebComDev.locales;
 using Xunit;
 
 namespace WebComDev.Tests
@@ -24,6 +28,12 @@ namespace WebComDev.Tests
             Assert.Empty(logs.getLines());
 
             Assert.False(Commands.do_commands("nosuch", "1", 10));
+
+            // Typed at the prompt as Program reads it; the end of the input ends the reading.
+            typeof(Program).GetField("stringManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, locale.ResourceManager);
+            Console.SetIn(new StringReader("bl 4\n"));
+            typeof(Program).GetMethod("read_commands", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            Assert.True(Sett.getSettings.bl[4]);
         }
 
         [Fact]
