@@ -26,6 +26,7 @@ namespace WebComDev
                 Reader.XmlResolver = null;
                 Document = new XmlDocument();
                 Document.Load(Reader);
+                if (Document.DocumentElement.Name != "rss" && Document.DocumentElement.Name != "feed") throw new XmlException("Not a feed");
             }
             catch
             {
@@ -33,6 +34,11 @@ namespace WebComDev
                 String text = random.generate(Sett.getSettings.TTSsys[5], "", "");
                 logs.addSting(text + " (" + URL + ")", 4);
                 TTS.say(text, false);
+            }
+            finally
+            {
+                if (Reader != null) Reader.Close();
+                if (response != null) response.Close();
             }
 
             if (!error)
@@ -86,7 +92,7 @@ namespace WebComDev
                             Item = Channel.ChildNodes[itemCount];
 
                             TempItem[length, 0] = Item["title"].InnerText;
-                            if (Item["description"].InnerText != null) TempItem[length, 1] = Item["description"].InnerText;
+                            if (Item["description"] != null) TempItem[length, 1] = Item["description"].InnerText;
 
                             logs.addSting((length + 1) + "." + TempItem[length, 0], 0);
                             TTS.say((length + 1) + ". " + TempItem[length, 0], false);
