@@ -20,6 +20,7 @@ namespace WebComDev
     {
         public static SpeechSynthesizer synth = new SpeechSynthesizer();
         private static WaveOut waveOut = new WaveOut();
+        private static Mp3FileReader mp3Reader;
 
         private static string chk = "";
         
@@ -65,6 +66,8 @@ namespace WebComDev
 
         public static void sndCompleted(object sender, SpeakCompletedEventArgs e)
         {
+            // While listening, speech cancelled by PTT leaves the LED lit; letting PTT go turns it off.
+            if (Usb_thread.VoiceActive) return;
             speaking = false;
             if (Sett.getSettings.sndCTRL != 0)
             {
@@ -142,6 +145,7 @@ namespace WebComDev
             
             waveOut.Stop();
             waveOut.Dispose();
+            if (mp3Reader != null) mp3Reader.Dispose();
             
             
         }
@@ -163,7 +167,7 @@ namespace WebComDev
                     {
 
                     }
-                    var mp3Reader = new Mp3FileReader(@"ext\" + file + @".mp3");
+                    mp3Reader = new Mp3FileReader(@"ext\" + file + @".mp3");
                     var loop = new LoopStream(mp3Reader);
                     // waveOut was disposed by soundstop above and the same object is reused here.
                     waveOut.Init(loop);
