@@ -126,8 +126,8 @@ namespace WebComDev
             //А теперь поток взаимодействия с внешним миром
 
             Thread workflow = new Thread(new ThreadStart(app_events));
-            // Both loops run on foreground threads, the reader until its input ends, so the process ends only through
-            // Environment.Exit or the console closing.
+            // Both loops run on foreground threads, the reader until its input ends, so the process
+            // ends only through Environment.Exit or the console closing.
             Thread read_commands = new Thread(new ThreadStart(Program.read_commands));
             workflow.Start();            
             read_commands.Start();

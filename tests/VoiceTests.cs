@@ -60,7 +60,7 @@ namespace WebComDev.Tests
                     }
                 }
                 catch { }
-            }).Start();
+            }) { IsBackground = true }.Start();
 
             Sett.getSettings.weather_rss = "http://localhost:18071/weather.xml";
             Commands.do_commands("vcc", "погода", 10);
