@@ -33,7 +33,7 @@ namespace WebComDev
 
         public static String Remains(Int32 chan)
         {
-            return (getCommand("st") as st).Remains(chan);
+            return stat.Remains(chan);
         }
 
         private static ICommand getCommand(String name)

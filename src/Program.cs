@@ -46,7 +46,7 @@ namespace WebComDev
         {                    
             // Remembered so sound code can reset the current directory before opening relative
             // paths such as intro.wav and ext\*.mp3.
-            AppLocation.softDIR = Application.StartupPath.ToString(); 
+            AppLocation.softDIR = Application.StartupPath; 
             //Загрузчик настроек
             Sett.getSettings = Sett.getSettings.Load(fileSettings);
             // Settings must be loaded before anything touches TTS, whose static fields parse
